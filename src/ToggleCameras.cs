@@ -1,0 +1,11 @@
+using UnityEngine;
+/// <summary>
+/// Start and Update are empty, so this component does nothing at runtime.
+/// </summary>
+public class ToggleCameras : MonoBehaviour {
+
+	void Start () {
+	}
+	void Update () {
+	}
+}
