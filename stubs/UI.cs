@@ -4,47 +4,47 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Graphic : MonoBehaviour { }
+	public class Graphic : MonoBehaviour { }
 
-    public class Text : Graphic
-    {
-        public string text;
-    }
+	public class Text : Graphic
+	{
+		public string text;
+	}
 
-    public class Image : Graphic
-    {
-        float m_FillAmount = 1;
+	public class Image : Graphic
+	{
+		float m_FillAmount = 1;
 
-        // Kept within 0..1, as the engine does.
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-    }
+		// Kept within 0..1, as the engine does.
+		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+	}
 
-    public class GraphicRaycaster : MonoBehaviour
-    {
-        // No layout here: every active, enabled Graphic under this object is hit, the last in hierarchy order first.
-        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
-        {
-            Graphic[] graphics = GetComponentsInChildren<Graphic>();
-            for (int i = graphics.Length - 1; i >= 0; i--)
-                if (graphics[i].enabled && graphics[i].gameObject.activeInHierarchy)
-                    resultAppendList.Add(new RaycastResult { gameObject = graphics[i].gameObject });
-        }
-    }
+	public class GraphicRaycaster : MonoBehaviour
+	{
+		// No layout here: every active, enabled Graphic under this object is hit, the last in hierarchy order first.
+		public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+		{
+			Graphic[] graphics = GetComponentsInChildren<Graphic>();
+			for (int i = graphics.Length - 1; i >= 0; i--)
+				if (graphics[i].enabled && graphics[i].gameObject.activeInHierarchy)
+					resultAppendList.Add(new RaycastResult { gameObject = graphics[i].gameObject });
+		}
+	}
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : MonoBehaviour { }
+	public class EventSystem : MonoBehaviour { }
 
-    public class PointerEventData
-    {
-        public Vector2 position;
+	public class PointerEventData
+	{
+		public Vector2 position;
 
-        public PointerEventData(EventSystem eventSystem) { }
-    }
+		public PointerEventData(EventSystem eventSystem) { }
+	}
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-    }
+	public struct RaycastResult
+	{
+		public GameObject gameObject;
+	}
 }
