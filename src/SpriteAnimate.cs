@@ -8,6 +8,7 @@ public class SpriteAnimate : MonoBehaviour {
     {
         // Starts from the first sprite on every enable. CancelInvoke stops repeated enables from
         // stacking timers.
+        i = 0;
         material.mainTexture = Sprites[0];
         CancelInvoke();
         InvokeRepeating("UpdateSprite", UpdateRate, UpdateRate);

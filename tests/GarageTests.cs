@@ -4,10 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// Jobs 1-7: the player's car and its upgrades, rivals, the garage panel, the chooser, the tier check
-/// and the chase challenges.
-/// </summary>
+// Jobs 1-7 and the rules they rest on.
 public class GarageTests : SceneTest
 {
 	readonly Material paint = new Material (Shader.Find ("Paint")), stockRims = new Material (Shader.Find ("Rims"));
@@ -26,10 +23,8 @@ public class GarageTests : SceneTest
 		GameObject managers = new GameObject ("Managers");
 		managers.AddComponent<PersistentWorld> ();
 		graphics = managers.AddComponent<GraphicsManager> ();
-		graphics.gloss = Shader.Find ("Gloss");
 		graphics.matte = Shader.Find ("Matte");
 		graphics.pearlescent = Shader.Find ("Pearlescent");
-		graphics.metallic = Shader.Find ("Metallic");
 		wheels = managers.AddComponent<CustomWheels> ();
 		wheels.CarbonFiber = new Material (Shader.Find ("Carbon"));
 		wheels.Wheels = new[] { new Material (Shader.Find ("Chrome")) };
@@ -43,9 +38,7 @@ public class GarageTests : SceneTest
 		return part;
 	}
 
-	/// <summary>
-	/// A car prefab: torque 8, grip 0.80, brakes 10, shift delay 0.3, and its parts under the body.
-	/// </summary>
+	// A car prefab with its parts under the body.
 	GameObject Car (string name = "Coupe", float torque = 8, params float[] shifts)
 	{	GameObject car = Engine.Prefab (name);
 		car.AddComponent<BoxCollider> ().size = new Vector3 (2, 1, 4);
