@@ -40,6 +40,8 @@ public class MainCamTracker : MonoBehaviour {
 			}
 		}
 		else{audioMixer.SetFloat("Gameplay Pitch",1);}
+		lastT = t;
+		if(!t) {return;}
 		// A jump faster than 300 units per second (squared speed above 90000) counts as a cut, and
 		// gameplay pitch is zeroed.
 		if((t.position - lastPosition).sqrMagnitude / Mathf.Pow(Time.deltaTime,2) > 30*3*1000)
@@ -47,8 +49,6 @@ public class MainCamTracker : MonoBehaviour {
 			audioMixer.SetFloat("Gameplay Pitch",0);
 		}
 		lastPosition = t.position;
-		lastT = t;
-		if(!t) {return;}
 		m_transform.forward = t.forward;
 		m_transform.position = t.position;
 	}

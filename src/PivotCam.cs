@@ -125,7 +125,8 @@ public class PivotCam : MonoBehaviour {
 		float distance = -cam.localPosition.z;
 		// Positive zoom input shortens the distance and pulls the camera in.
 		distance -= move;
-		distance = Mathf.Clamp(distance,MinDistance,MaxDistance);
+		// A MaxDistance of zero sets no upper limit.
+		distance = MaxDistance == 0 ? Mathf.Max(distance,MinDistance) : Mathf.Clamp(distance,MinDistance,MaxDistance);
 		cam.localPosition = new Vector3(
 			cam.localPosition.x,
 			cam.localPosition.y,

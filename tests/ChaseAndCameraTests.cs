@@ -4,9 +4,7 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// Jobs 8-18: paint, cops, text, shadow, highway, followers, cameras, listener, music.
-/// </summary>
+// Jobs 8-18 and the rules they rest on.
 public class ChaseAndCameraTests : SceneTest
 {
 	// Asleep until activated.
@@ -334,6 +332,9 @@ public class ChaseAndCameraTests : SceneTest
 		roof.gameObject.layer = 0;
 		Engine.Step ();
 		Pose (rig, 22, 7.1f);
+		rig = Rig (4, 0, "Pad");
+		Turn (0, -100);
+		Pose (rig, 20, 14);
 	}
 
 	[Fact]

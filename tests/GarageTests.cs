@@ -12,11 +12,9 @@ public class GarageTests : SceneTest
 	readonly CustomWheels wheels;
 
 	public GarageTests ()
-	{	ApplyCustomizations.Grip = ApplyCustomizations.Power = ApplyCustomizations.Clutch = ApplyCustomizations.Braking = 0;
-		ApplyCustomizations.Nitro = ApplyCustomizations.NitroPower = ApplyCustomizations.RestrictorPlate = ApplyCustomizations.GearRatio = 0;
-		ApplyCustomizations.turbo = ApplyCustomizations.NeonActive = ApplyCustomizations.ReplaceGears = false;
-		ApplyCustomizations.Gears = null;
-		ApplyCustomizations.texture = null;
+	{	// No upgrades.
+		foreach (FieldInfo f in typeof (ApplyCustomizations).GetFields (BindingFlags.Static | BindingFlags.Public))
+			f.SetValue (null, f.FieldType.IsValueType ? System.Activator.CreateInstance (f.FieldType) : null);
 		ApplyCustomizations.steerBias = .5f;
 		PlayerController.DisplayUnits = CarPhysics.Unit.MilesPerHour;
 		paint.SetColor ("_AlphaCol", new Color (1, 0, 0));
