@@ -202,7 +202,8 @@ namespace UnityEngine
 		{	if (!o)
 				return;
 			if (o is GameObject go)
-			{	go.components.ToArray ().ForEach (Kill);
+			{	foreach (Component c in go.components.ToArray ())
+					Kill (c);
 				foreach (Transform child in go.transform.children.ToArray ())
 					DestroyNow (child.gameObject);
 				go.destroyed = true;
@@ -216,8 +217,6 @@ namespace UnityEngine
 			else
 				o.destroyed = true;
 		}
-
-		static void ForEach<T> (this T[] items, Action<T> action) { Array.ForEach (items, action); }
 
 		static void Kill (Component c)
 		{	if (c is Behaviour b)
