@@ -305,9 +305,8 @@ namespace UnityEngine
 		}
 
 		internal static void LoadScene (string name)
-		{	foreach (GameObject go in objects.ToArray ())
-				if (go.transform.parent == null && go.inScene && !go.keep)
-					DestroyNow (go);
+		{	foreach (GameObject go in SceneManagement.SceneManager.GetActiveScene ().GetRootGameObjects ())
+				DestroyNow (go);
 			sceneName = name;
 		}
 	}
