@@ -30,6 +30,7 @@ static class Program
 		graphics.Racer = Prefab<MiniMapTracker> ("Racer icon");
 		graphics.BlobShadowNoScale = Prefab<BlobShadow> ("Blob shadow");
 		graphics.OcclusionShadow = Prefab<OcclusionShadow> ("Occlusion shadow");
+		graphics.OcclusionShadow.AddComponent<MeshFilter> ();
 		CustomWheels wheels = world.AddComponent<CustomWheels> ();
 		wheels.CarbonFiber = new Material (Shader.Find ("Car/Carbon"));
 		wheels.Wheels = new[] { new Material (Shader.Find ("Car/Rims")) };

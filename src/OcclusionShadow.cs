@@ -10,13 +10,17 @@ public class OcclusionShadow : MonoBehaviour {
 
 	/// <summary>
 	/// Shapes the quad to the x and z extent of obj's renderers' combined bounds, around the
-	/// bounds' centre, at height 0.
+	/// bounds' centre, at height 0. The bounds are read with obj unturned, so the extent lies along
+	/// its own axes as the quad turns with its heading.
 	/// </summary>
 	public void SetVerts (Transform obj) {
 		Renderer[] r = obj.GetComponentsInChildren<Renderer>();
+		Quaternion rotation = obj.rotation;
+		obj.rotation = Quaternion.identity;
 		Bounds b = r[0].bounds;
 		for (int i = 1; i < r.Length; i++)
 			b.Encapsulate(r[i].bounds);
+		obj.rotation = rotation;
 		Vector3 min = b.min - b.center;
 		Vector3 max = b.max - b.center;
 

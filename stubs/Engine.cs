@@ -13,6 +13,9 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public static float frameTime = 1 / 60f;
+		// The game time of the next fixed step; inFixed while FixedUpdate runs.
+		internal static float fixedTime;
+		internal static bool inFixed;
 
 		internal static List<GameObject> objects = new List<GameObject> ();
 		internal static List<Object> pendingDestroy = new List<Object> ();
@@ -39,21 +42,24 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Runs frames: pending Starts, FixedUpdate with trigger entries, Update, coroutines after yield
-		/// null, due invokes, LateUpdate, coroutines at end of frame, end-of-frame destroys; then the clock
-		/// moves by frameTime.
+		/// Runs frames: pending Starts (none for a component already bound for destruction), FixedUpdate
+		/// with trigger entries once for each whole fixed step of game time passed, Update, coroutines
+		/// after yield null, due invokes, LateUpdate, coroutines at end of frame, end-of-frame destroys;
+		/// then the clock moves by frameTime.
 		/// </summary>
 		public static void Step (int frames = 1)
 		{	for (int f = 0; f < frames; f++)
 			{	foreach (Behaviour b in Live ())
-					if (b.live && !b.started)
+					if (b.live && !b.started && !pendingDestroy.Contains (b) && !pendingDestroy.Contains (b.gameObject))
 					{	b.started = true;
 						Send (b, "Start");
 					}
-				if (Time.timeScale > 0)
+				// A little slack keeps float sums from dropping a step: at 1/60 s a frame, 50 steps a second.
+				for (inFixed = true; Time.timeScale > 0 && fixedTime <= Time.time + 1e-4f; fixedTime += Time.fixedDeltaTime)
 				{	Message ("FixedUpdate");
 					Physics.StepTriggers ();
 				}
+				inFixed = false;
 				Message ("Update");
 				List<Coroutine> due = waitingFrame.FindAll (c => c.frame < Time.frameCount);
 				waitingFrame.RemoveAll (due.Contains);
@@ -92,7 +98,7 @@ namespace UnityEngine
 			invokes.Clear ();
 			Physics.touching.Clear ();
 			sceneName = "";
-			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0;
+			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = fixedTime = 0;
 			Time.frameCount = 0;
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.02f;
@@ -314,7 +320,8 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get; internal set; }
-		public static float deltaTime { get { return Engine.frameTime * timeScale; } }
+		// Inside FixedUpdate, the fixed step.
+		public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : Engine.frameTime * timeScale; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get { return Engine.frameTime; } }

@@ -1,4 +1,4 @@
-// Stands in for the engine's maths types: vectors, quaternions, colours, Mathf, Random, bounds, planes, rays and layer masks.
+// Stands in for the engine's maths types: vectors, quaternions, colours, Mathf, Random, bounds, screen rectangles, planes, rays and layer masks.
 using System;
 
 namespace UnityEngine
@@ -183,6 +183,16 @@ namespace UnityEngine
 			size = hi - lo;
 		}
 		public void Encapsulate (Bounds b) { Encapsulate (b.min); Encapsulate (b.max); }
+	}
+
+	/// <summary>
+	/// A rectangle on the screen, in pixels from the bottom left; it holds points on its lower and left edges.
+	/// </summary>
+	public struct Rect
+	{
+		public float x, y, width, height;
+		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public bool Contains (Vector2 point) { return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height; }
 	}
 
 	public struct Ray

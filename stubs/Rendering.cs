@@ -151,17 +151,26 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		internal Mesh m_Mesh;
+		// Not copied: a copy of this filter reads the mesh it was copied with as not yet its own.
+		[System.NonSerialized] bool m_Owned;
 
-		// A new empty mesh is made on first read when there is none.
+		// A new empty mesh is made on first read when there is none, and a copy of it when it is not yet this filter's own.
 		public Mesh mesh
 		{
 			get
 			{
 				if (m_Mesh == null)
 					m_Mesh = new Mesh();
+				else if (!m_Owned)
+					m_Mesh = Instantiate(m_Mesh);
+				m_Owned = true;
 				return m_Mesh;
 			}
-			set { m_Mesh = value; }
+			set
+			{
+				m_Mesh = value;
+				m_Owned = true;
+			}
 		}
 	}
 

@@ -66,7 +66,11 @@ namespace UnityEngine
 		public void Translate (Vector3 translation) { position += rotation * translation; }
 		public void Rotate (float xAngle, float yAngle, float zAngle)
 		{ m_LocalRotation = m_LocalRotation * Quaternion.Euler (xAngle, yAngle, zAngle); }
-		public void LookAt (Transform target) { LookAt (target.position); }
+		// A missing or destroyed target leaves the rotation as it is.
+		public void LookAt (Transform target)
+		{	if (target)
+				LookAt (target.position);
+		}
 		public void LookAt (Vector3 worldPosition) { rotation = Quaternion.LookRotation (worldPosition - position); }
 	}
 }

@@ -4,7 +4,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Graphic : MonoBehaviour { }
+	public class Graphic : MonoBehaviour
+	{
+		// Where it lies on the screen, set by the code building a scene; the raycaster hits it only there.
+		public Rect screenRect;
+	}
 
 	public class Text : Graphic
 	{
@@ -21,12 +25,12 @@ namespace UnityEngine.UI
 
 	public class GraphicRaycaster : MonoBehaviour
 	{
-		// No layout here: every active, enabled Graphic under this object is hit, the last in hierarchy order first.
+		// Every active, enabled Graphic under this object whose screenRect holds the position is hit, the last in hierarchy order first.
 		public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
 		{
 			Graphic[] graphics = GetComponentsInChildren<Graphic>();
 			for (int i = graphics.Length - 1; i >= 0; i--)
-				if (graphics[i].enabled && graphics[i].gameObject.activeInHierarchy)
+				if (graphics[i].enabled && graphics[i].gameObject.activeInHierarchy && graphics[i].screenRect.Contains(eventData.position))
 					resultAppendList.Add(new RaycastResult { gameObject = graphics[i].gameObject });
 		}
 	}

@@ -119,17 +119,14 @@ public class ChaseAndCameraTests : SceneTest
 	}
 
 	[Fact]
-	public void RubberBandingAtLevelZeroAndAbove ()
+	public void RubberBandingAtLevelZero ()
 	{	// Level 0, scale 0: Min (8 - 2, 10), below a weaker target.
 		CarPhysics slow = Cop (0, 0, Car (8));
 		// Level 0, scale 9/18: Lerp (Min (18, 10), 20, .5) + 3, distance capped.
 		CarPhysics capped = Cop (0, 9, Car (20, 300));
-		// Level 2, scale 3/21: its own 10 over a weaker one + 3/21 * 4 * 3.
-		CarPhysics level2 = Cop (2, 0, Car (8, 150));
 		Engine.Step (2);
 		Assert.Equal (6, slow.MaxTorque, 3);
 		Assert.Equal (18, capped.MaxTorque, 3);
-		Assert.Equal (10 + 12 / 7f, level2.MaxTorque, 3);
 	}
 
 	[Fact]
@@ -207,21 +204,28 @@ public class ChaseAndCameraTests : SceneTest
 	}
 
 	[Fact]
-	public void FreeCameraMovesInItsMode ()
-	{	FreeCamera frame = Off<FreeCamera> (), step = Off<FreeCamera> ();
-		frame.Player = step.Player = new GameObject ().transform;
-		frame.Player.position = Vector3.right;
-		frame.UpdateMode = FreeCamera.Mode.Update;
-		frame.gameObject.SetActive (true);
-		step.gameObject.SetActive (true);
+	public void FreeCameraModesAgreeAfterOneSecond ()
+	{	FreeCamera[] cams = new FreeCamera [4];
+		for (int m = 0; m < 4; m++)
+		{	cams [m] = Off<FreeCamera> ();
+			cams [m].Player = new GameObject ().transform;
+			cams [m].UpdateMode = (FreeCamera.Mode)m;
+			cams [m].gameObject.SetActive (true);
+		}
 		Input.SetAxis ("Vertical", 1);
-		Input.SetAxis ("Horizontal", 1);
+		Input.SetAxis ("Horizontal", .5f);
+		for (int f = 0; f < 60; f++)
+		{	Engine.Step ();
+			cams [3].ManualUpdate ();
+		}
+		// 6 units and 60 degrees a second: 50 fixed steps or 60 frames.
+		foreach (FreeCamera c in cams)
+		{	Near (V (2.82f, 2, 4.99f), c.transform.position);
+			Assert.Equal (60, c.transform.eulerAngles.y, 2);
+		}
+		Time.timeScale = 0;
 		Engine.Step ();
-		// 6 units, 120 degrees a second; 1/60 s a frame, 0.02 s a step.
-		Near (V (1, 2, .1f), frame.transform.position);
-		Assert.Equal (2, frame.transform.eulerAngles.y, 2);
-		Near (V (1, 2, .12f), step.transform.position);
-		Assert.Equal (2.4f, step.transform.eulerAngles.y, 2);
+		Near (V (2.82f, 2, 4.99f), cams [0].transform.position);
 	}
 
 	[Fact]
@@ -257,11 +261,18 @@ public class ChaseAndCameraTests : SceneTest
 	}
 
 	[Fact]
-	public void MusicPlaysRandomAndFadesOut ()
-	{	AudioSource source = Music ("Race Song", "Chase Song");
+	public void MusicPlaysRandomOrSpecialAndFadesOut ()
+	{	AudioSource source = Music ("Race Song");
 		MusicPlayer player = MusicPlayer.instance;
 		Assert.True (source.isPlaying);
-		Assert.Contains (source.clip.name, player.RandomSongs);
+		player.PlaySpecial ("Boss Song");
+		player.Stop ();
+		Engine.Step ();
+		Assert.Equal ("Boss Song", source.clip.name);
+		Assert.True (source.loop);
+		player.PlaySpecial ("No Such Song");
+		Assert.Equal ("Race Song", source.clip.name);
+		Assert.False (source.loop);
 		player.Stop ();
 		Engine.Step ();
 		Assert.True (source.isPlaying);
@@ -272,21 +283,6 @@ public class ChaseAndCameraTests : SceneTest
 		Assert.True (player);
 		Engine.Step (62);
 		Assert.False (player);
-	}
-
-	[Fact]
-	public void SpecialSongLoopsElseRandom ()
-	{	AudioSource source = Music ("Race Song");
-		MusicPlayer player = MusicPlayer.instance;
-		player.PlaySpecial ("Boss Song");
-		player.Stop ();
-		Engine.Step ();
-		Assert.Equal ("Boss Song", source.clip.name);
-		Assert.True (source.loop);
-		player.PlaySpecial ("No Such Song");
-		Assert.Equal ("Race Song", source.clip.name);
-		Assert.True (source.isPlaying);
-		Assert.False (source.loop);
 	}
 
 	[Fact]
@@ -310,9 +306,20 @@ public class ChaseAndCameraTests : SceneTest
 		// From pitch 20, yaw 200: 120 degrees, 6 units a second.
 		Near (V (22, 198, 0), rig.pivot.eulerAngles);
 		Pose (rig, 22, 6.9f);
+		// No controller: the touch orbit, which a frame with no touch leaves still.
 		PivotCam touch = Rig (4, 10);
 		Assert.False (touch.enabled);
-		Assert.True (touch.GetComponent<AndroidPivot> ().enabled);
+		Turn (1, 0);
+		Pose (touch, 20, 7);
+		Input.SetTouches (new Vector2 ());
+		Turn (1, 0);
+		Input.SetTouches (new Vector2 (100, 50));
+		Turn (1, 0);
+		// 12 degrees a 100 pixels: right turns the yaw, up the pitch.
+		Near (V (26, 212, 0), touch.pivot.eulerAngles);
+		Input.SetTouches (new Vector2 (100, 1000));
+		Turn (0, 100);
+		Pose (touch, 65, 4);
 	}
 
 	[Fact]

@@ -89,35 +89,25 @@ public class ViewAndEffectsTests : SceneTest
 		Assert.Equal (1, cam.lastFaceMask);
 	}
 
-	static RenderTexture[] Reflections (int perFrame, out RealtimeReflections r)
-	{	r = Add<RealtimeReflections> ();
-		r.FacesPerFrame = perFrame;
+	[Fact]
+	public void ReflectionsRenderTheSixFacesInTurnAndLogOutOfRange ()
+	{	RealtimeReflections r = Add<RealtimeReflections> ();
+		r.FacesPerFrame = 1;
 		RenderTexture[] t = Array.ConvertAll (new int[6], i => new RenderTexture (8, 8, 0));
 		r.XPositive = t [0]; r.XNegative = t [1]; r.YPositive = t [2];
 		r.YNegative = t [3]; r.ZPositive = t [4]; r.ZNegative = t [5];
-		return t;
-	}
-
-	[Fact]
-	public void ReflectionsRenderTheSixFacesInTurn ()
-	{	RenderTexture[] t = Reflections (1, out RealtimeReflections r);
+		Camera cam = null;
 		for (int i = 0; i < 7; i++)
 		{	Engine.Step ();
-			Camera cam = r.GetComponentInChildren<Camera> ();
+			cam = r.GetComponentInChildren<Camera> ();
 			Assert.Same (t [i % 6], cam.targetTexture);
-			Assert.Equal (i + 1, cam.renderCount);
 		}
-	}
-
-	[Fact]
-	public void ReflectionFacesWrapAndLogOutOfRange ()
-	{	RenderTexture[] t = Reflections (4, out RealtimeReflections r);
-		Engine.Step (2); // faces 0-3, then 4, 5, 0, 1
-		Camera cam = r.GetComponentInChildren<Camera> ();
-		Assert.Same (t [1], cam.targetTexture);
+		r.FacesPerFrame = 6;
+		Engine.Step (); // faces 1-5, then 0
+		Assert.Same (t [0], cam.targetTexture);
 		r.FacesPerFrame = 13;
 		Assert.Contains ("Error: Face index is out of range!", Log (() => Engine.Step ()));
-		Assert.Equal (18, cam.renderCount); // 2-5, 0-5, then 12-14 refused
+		Assert.Equal (24, cam.renderCount); // 7 + 6, then faces 1-5 and 0-5; 12 and 13 refused
 	}
 
 	[Fact]
@@ -164,9 +154,12 @@ public class ViewAndEffectsTests : SceneTest
 	}
 
 	[Fact]
-	public void SkidMarksBuildQuads ()
+	public void SkidMarksBuildQuadsWrapAndRefuseNegative ()
 	{	SkidMarks.Enabled = true;
-		SkidMarks s = Add<SkidMarks> ();
+		GameObject go = Off ();
+		SkidMarks s = go.AddComponent<SkidMarks> ();
+		s.maxMarks = 4;
+		go.SetActive (true);
 		int last = -1;
 		for (int z = 0; z < 3; z++)
 			last = s.AddSkidMark (V (0, 0, z), Vector3.up, 1, last);
@@ -178,22 +171,11 @@ public class ViewAndEffectsTests : SceneTest
 		mesh.Clear ();
 		Engine.Step ();
 		Assert.Empty (mesh.vertices);
-	}
-
-	[Fact]
-	public void SkidMarksWrapAndRefuseNegative ()
-	{	SkidMarks.Enabled = true;
-		GameObject go = Off ();
-		SkidMarks s = go.AddComponent<SkidMarks> ();
-		s.maxMarks = 4;
-		go.SetActive (true);
-		int last = -1;
-		for (int z = 0; z < 6; z++)
+		for (int z = 3; z < 6; z++)
 			last = s.AddSkidMark (V (0, 0, z), Vector3.up, 1, last);
 		Assert.Equal (5, last);
 		Assert.Equal (-1, s.AddSkidMark (V (0, 0, 6), Vector3.up, -0.1f, last));
 		Engine.Step ();
-		Mesh mesh = s.GetComponent<MeshFilter> ().mesh;
 		Assert.Equal (8, mesh.vertices.Length); // marks 4 and 5, in slots 0 and 1
 		Near (V (-0.1375f, 0.02f, 4), mesh.vertices [2]);
 	}
@@ -226,7 +208,7 @@ public class ViewAndEffectsTests : SceneTest
 		cop.SetActive (true);
 		racer.position = V (5, 0, 7);
 		cop.transform.position = V (-3, 0, 2);
-		Engine.Step (2);
+		Assert.DoesNotContain ("Error", Log (() => Engine.Step (2)));
 		Near (V (5, 50, 7), GameObject.Find ("Racer icon").transform.position);
 		Near (V (-3, 50, 2), GameObject.Find ("Cop icon").transform.position);
 		chase.enabled = true;
@@ -242,6 +224,7 @@ public class ViewAndEffectsTests : SceneTest
 		gm.BlobShadowNoScale = Prefab<BlobShadow> ("Blob", "S");
 		gm.OcclusionShadow = Prefab<MeshFilter> ("Occlusion", "S");
 		gm.OcclusionShadow.AddComponent<OcclusionShadow> ();
+		gm.OcclusionShadow.GetComponent<MeshFilter> ().mesh = new Mesh ();
 		Rigidbody car = Add<Rigidbody> ();
 		car.centerOfMass = V (0, 1, 0);
 		car.gameObject.AddComponent<MeshRenderer> ();
@@ -249,16 +232,18 @@ public class ViewAndEffectsTests : SceneTest
 		Transform bus = Add<SpawnShadow> ().transform;
 		Add<MeshRenderer> ("", bus).transform.position = V (-1, 0, 0);
 		Add<MeshRenderer> ("", bus).transform.position = V (3, 0, 2);
+		bus.rotation = Quaternion.Euler (0, 90, 0);
 		Engine.Step ();
 		car.transform.position = V (10, 0, 0);
 		bus.position = V (0, 0, 20);
-		bus.rotation = Quaternion.Euler (0, 90, 0);
 		Engine.Step (2);
 		GameObject[] s = GameObject.FindGameObjectsWithTag ("S"); // the car's, then the bus's
 		for (int i = 0; i < 4; i++)
 			Near (i < 2 ? V (10, 1, 0) : bus.TransformPoint (V (1, 0, 1)), s [i].transform.position);
 		Assert.Equal (90, s [3].transform.eulerAngles.y, 2);
+		// Each quad is its own; the bus's lies along the bus.
 		Near (V (-2, 0, -1), s [3].GetComponent<MeshFilter> ().mesh.vertices [0]);
+		Near (Vector3.zero, s [1].GetComponent<MeshFilter> ().mesh.vertices [0]);
 	}
 
 	[Fact]
@@ -294,13 +279,17 @@ public class ViewAndEffectsTests : SceneTest
 		CameraManager.SetCurrent (cam);
 		Engine.Step ();
 		Near (Vector3.back, track.transform.forward);
+		GameObject.DestroyImmediate (cam.gameObject);
+		track.transform.position = V (0, 0, -10);
+		Assert.DoesNotContain ("Error", Log (() => Engine.Step ()));
+		Near (Vector3.back, track.transform.forward);
 	}
 
 	[Fact]
 	public void ChangecameraOnLeftControl ()
 	{	changecamera change = Add<changecamera> ();
 		Transform view = change.CameraView = new GameObject ().transform;
-		Engine.Step ();
+		Engine.Step (2); // fixed steps in frames 0 and 2
 		Near (V (0, .1f, -3.25f), view.localPosition);
 		Input.SetKey (KeyCode.LeftControl, true);
 		Engine.Step ();
@@ -316,7 +305,10 @@ public class ViewAndEffectsTests : SceneTest
 		swapcamera swap = car.AddComponent<swapcamera> ();
 		Camera normal = swap.normal = Add<Camera> (), reversed = swap.reversed = Add<Camera> ();
 		car.SetActive (true);
-		Add<Image> ("", Add<GraphicRaycaster> ()).gameObject.AddComponent<swapcameraHelper> ();
+		GraphicRaycaster canvas = Add<GraphicRaycaster> ();
+		Image button = Add<Image> ("", canvas);
+		button.gameObject.AddComponent<swapcameraHelper> ();
+		button.screenRect = new Rect (0, 0, 100, 100);
 		Action<bool> expect = back =>
 		{	Engine.Step ();
 			Assert.True (normal.enabled != back && reversed.enabled == back);
@@ -334,8 +326,13 @@ public class ViewAndEffectsTests : SceneTest
 		Input.SetKey (KeyCode.JoystickButton4, true);
 		expect (true);
 		Input.SetKey (KeyCode.JoystickButton4, false);
-		Input.SetTouches (new Vector2 ());
+		Input.SetTouches (new Vector2 (50, 50));
 		expect (true);
+		Input.SetTouches (new Vector2 (1800, 1000));
+		expect (false);
+		Add<Image> ("", canvas).screenRect = new Rect (0, 0, 1920, 1080); // an overlay on top
+		Input.SetTouches (new Vector2 (50, 50));
+		expect (false);
 	}
 
 	[Fact]
