@@ -34,10 +34,8 @@ public class AndroidPivot : MonoBehaviour {
 			lastTouch = touch;
 		}
 		dragging = touching;
-		// Zooms as PivotCam does: positive input pulls the camera in, within MinDistance and
-		// MaxDistance, and a MaxDistance of zero sets no upper limit.
-		float distance = -pivotCam.cam.localPosition.z - Input.GetAxisRaw(PivotCam.zoom) * pivotCam.moveSpeed * Time.unscaledDeltaTime;
-		distance = pivotCam.MaxDistance == 0 ? Mathf.Max(distance, pivotCam.MinDistance) : Mathf.Clamp(distance, pivotCam.MinDistance, pivotCam.MaxDistance);
+		// Zooms as PivotCam does: positive input pulls the camera in, within PivotCam's distances.
+		float distance = pivotCam.ClampDistance(-pivotCam.cam.localPosition.z - Input.GetAxisRaw(PivotCam.zoom) * pivotCam.moveSpeed * Time.unscaledDeltaTime);
 		pivotCam.cam.localPosition = new Vector3(pivotCam.cam.localPosition.x, pivotCam.cam.localPosition.y, -distance);
 	}
 }

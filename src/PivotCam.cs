@@ -125,8 +125,7 @@ public class PivotCam : MonoBehaviour {
 		float distance = -cam.localPosition.z;
 		// Positive zoom input shortens the distance and pulls the camera in.
 		distance -= move;
-		// A MaxDistance of zero sets no upper limit.
-		distance = MaxDistance == 0 ? Mathf.Max(distance,MinDistance) : Mathf.Clamp(distance,MinDistance,MaxDistance);
+		distance = ClampDistance(distance);
 		cam.localPosition = new Vector3(
 			cam.localPosition.x,
 			cam.localPosition.y,
@@ -138,6 +137,15 @@ public class PivotCam : MonoBehaviour {
 		{
 			cam.position = prevCamPos;
 		}
+	}
+	
+	/// <summary>
+	/// Keeps a zoom distance within MinDistance and MaxDistance. A MaxDistance of zero sets no upper
+	/// limit.
+	/// </summary>
+	public float ClampDistance(float distance)
+	{
+		return MaxDistance == 0 ? Mathf.Max(distance,MinDistance) : Mathf.Clamp(distance,MinDistance,MaxDistance);
 	}
 	
 	void Update () {
