@@ -34,6 +34,9 @@ public class ApplyCustomizations : MonoBehaviour
 	Color DefaultColor = Color.clear;
 	Material material;
 	bool setDefaultColor = true;
+	// Widening, ride height and camber add to the car as it stands, so a later ApplyCustom skips
+	// what Awake has already added from the same saved values.
+	bool widened, suspensionSet;
 	/// <summary>
 	/// Restrictor 0 keeps power and 1 drops it to min(power - 1, 5). Example: power 8 at restrictor
 	/// 0.5 gives Lerp(8, 5, 0.5) = 6.5.
@@ -172,7 +175,7 @@ public class ApplyCustomizations : MonoBehaviour
 			if (WidebodyCollider)
 				WidebodyCollider.SetActive (true);
 			float amount = 0;
-			for(int i = 0; i < Wheels.Length; i++)
+			for(int i = 0; i < Wheels.Length && !widened; i++)
 			{	Wheels [i].position += Wheels [i].right * WidenAmount [i];
 				amount += Mathf.Abs (WidenAmount [i]);
 			}
@@ -185,12 +188,13 @@ public class ApplyCustomizations : MonoBehaviour
 				tempSize.x += amount;
 				cols [i].size = tempSize;
 			}
+			widened = true;
 		} else if (WidebodyCollider)
 			WidebodyCollider.SetActive (false);
 
 		//Suspension
 		//Ride Height
-		float rideHeight = PlayerPrefs.GetFloat (this.CarName + "RideHeight", 0);
+		float rideHeight = suspensionSet ? 0 : PlayerPrefs.GetFloat (this.CarName + "RideHeight", 0);
 		// Example: ride height -0.05 lowers maxBodyRoll by 0.1, never below 0.3, and OffroadPower
 		// by 0.5, kept within 0 to 1.
 		me.maxBodyRoll += rideHeight * 2;
@@ -200,7 +204,7 @@ public class ApplyCustomizations : MonoBehaviour
 		bodyPos.y += rideHeight;
 		body.localPosition = bodyPos;
 		//Camber
-		for (int i = 0; i < Wheels.Length; i++)
+		for (int i = 0; i < Wheels.Length && !suspensionSet; i++)
 		{	Transform holder = new GameObject ().transform;
 			holder.parent = Wheels [i].parent;
 			holder.eulerAngles = Wheels [i].eulerAngles;
@@ -208,6 +212,7 @@ public class ApplyCustomizations : MonoBehaviour
 			Wheels [i].parent = holder;
 			holder.localEulerAngles = new Vector3 (0, 0, PlayerPrefs.GetFloat (this.CarName + "Camber") * CamberMultiplier[i]);
 		}
+		suspensionSet = true;
 
 		//Nitro
 		if (Nitro > 0)
@@ -404,6 +409,7 @@ public class ApplyCustomizations : MonoBehaviour
 				tempSize.x += amount;
 				cols [i].size = tempSize;
 			}
+			widened = true;
 		} else if (WidebodyCollider)
 			WidebodyCollider.SetActive (false);
 
@@ -425,5 +431,6 @@ public class ApplyCustomizations : MonoBehaviour
 			Wheels [i].parent = holder;
 			holder.localEulerAngles = new Vector3 (0, 0, PlayerPrefs.GetFloat (this.CarName + "Camber") * CamberMultiplier[i]);
 		}
+		suspensionSet = true;
 	}
 }

@@ -110,10 +110,13 @@ public class CustomShadowTest : MonoBehaviour {
 
     void OnDestroy()
     {
-        // The texture, material and mesh were created at runtime and are released here.
+        // The texture, material, mesh and display object were created at runtime and are released
+        // here.
         DestroyImmediate(rt);
         DestroyImmediate(ShadowMat);
         DestroyImmediate(mesh);
+        if (meshRenderer)
+            Destroy(meshRenderer.gameObject);
         if (tunnelShadows)
             Destroy(tunnelShadows.gameObject);
     }

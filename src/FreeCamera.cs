@@ -27,7 +27,8 @@ public class FreeCamera : MonoBehaviour
 
     float move = 0;
     float turn = 0;
-    float LastTime;
+    // Below zero until the first ManualUpdate, which then moves nothing.
+    float LastTime = -1;
 
     void Awake()
     {
@@ -110,7 +111,7 @@ public class FreeCamera : MonoBehaviour
         if (UpdateMode == Mode.ManualUpdate)
         {
             //Get the time that has passed since the last update
-            float DeltaTime = (Time.unscaledTime - LastTime);
+            float DeltaTime = LastTime < 0 ? 0 : (Time.unscaledTime - LastTime);
             //Get the turn and move values, based on the played controls
             turn = Input.GetAxisRaw("Horizontal") * turnSpeed * DeltaTime;
             move = Input.GetAxisRaw("Vertical") * moveSpeed * DeltaTime;

@@ -8,10 +8,10 @@ public class changecamera : MonoBehaviour {
 	
 	}
 	
-	void FixedUpdate () {
+	void Update () {
 
-        // While the key-down registers, the view sits 12 ahead; otherwise it sits 3.25 behind.
-        if (Input.GetKeyDown(KeyCode.LeftControl))
+        // While the key is held, the view sits 12 ahead; otherwise it sits 3.25 behind.
+        if (Input.GetKey(KeyCode.LeftControl))
             CameraView.transform.localPosition = new Vector3(0, .1f, 12);
         else
         CameraView.transform.localPosition = new Vector3(0, .1f, -3.25f);

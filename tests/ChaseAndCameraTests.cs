@@ -214,6 +214,7 @@ public class ChaseAndCameraTests : SceneTest
 		}
 		Input.SetAxis ("Vertical", 1);
 		Input.SetAxis ("Horizontal", .5f);
+		cams [3].ManualUpdate ();
 		for (int f = 0; f < 60; f++)
 		{	Engine.Step ();
 			cams [3].ManualUpdate ();

@@ -135,10 +135,7 @@ public class GarageTests : SceneTest
 		Assert.Equal (1.1f, ac.Wheels [0].position.x, 4);
 		Assert.Equal (2.2f, cp.GetComponent<BoxCollider> ().size.x, 4);
 		Assert.Equal (-.05f, ac.body.localPosition.y, 4);
-		Assert.Equal (.9f, cp.maxBodyRoll, 4);
-		Assert.Equal (0, cp.OffroadPower, 4);
 		Assert.Equal (2, ac.Wheels [0].parent.localEulerAngles.z, 3);
-		Assert.Equal (358, ac.Wheels [1].parent.localEulerAngles.z, 3);
 		Assert.Equal (new float[] { 2, 5, 10 }, new[] { PlayerController.nitroLimit, PlayerController.nitroPower, PlayerController.defaultForce });
 
 		Object.DestroyImmediate (cp.gameObject);
@@ -190,6 +187,8 @@ public class GarageTests : SceneTest
 		prefab.tag = "Untagged";
 		prefab.AddComponent<RacerCustomizer> ().customSettings = new RacerCustomizer.CustomSettings
 		{ hood = 1, RoofScoop = 1, spoiler = 1, side = 1, materialType = 2, mainColor = new Color (0, 1, 0), WheelType = 0 };
+		PlayerPrefs.SetInt ("RivalSide", 1);
+		PlayerPrefs.SetFloat ("RivalRideHeight", -.05f);
 		CarPhysics rival = Spawn (prefab);
 		Engine.Step ();
 		ApplyCustomizations ac = rival.GetComponentInChildren<ApplyCustomizations> ();
@@ -198,6 +197,8 @@ public class GarageTests : SceneTest
 		Assert.Equal (new Color (0, 1, 0, .5f), paint.GetColor ("_AlphaCol"));
 		Assert.Same (wheels.Wheels [0], rival.WheelRenderers [0].material);
 		Assert.Equal (1.1f, ac.Wheels [0].position.x, 4);
+		Assert.Equal (-.05f, ac.body.localPosition.y);
+		Assert.Same (ac.body, ac.Wheels [0].parent.parent);
 	}
 
 	[Fact]

@@ -289,11 +289,12 @@ public class ViewAndEffectsTests : SceneTest
 	public void ChangecameraOnLeftControl ()
 	{	changecamera change = Add<changecamera> ();
 		Transform view = change.CameraView = new GameObject ().transform;
-		Engine.Step (2); // fixed steps in frames 0 and 2
+		Engine.Step ();
 		Near (V (0, .1f, -3.25f), view.localPosition);
 		Input.SetKey (KeyCode.LeftControl, true);
-		Engine.Step ();
+		Engine.Step (2);
 		Near (V (0, .1f, 12), view.localPosition);
+		Input.SetKey (KeyCode.LeftControl, false);
 		Engine.Step ();
 		Near (V (0, .1f, -3.25f), view.localPosition);
 	}
