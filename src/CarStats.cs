@@ -82,7 +82,6 @@ public class CarStats : MonoBehaviour {
 		//calculate our gearbox multipler, if we have an optimal gear ratio it will adjust for our engine power accordingly
 		float G_Multiplier = CarPhysics.CalculateGearMultiplier(useCustomGears, Power, CP.MaxTorque);
 		//use our optimized gear and multiplier values to apply them to our tranmission ratio for theoretical top speed calculations
-		float TorqueMultiplier = CarPhysics.CalculateTorqueMultiplier (Power, 0, ApplyCustomizations.GearRatio, CP.driveType);
 		speed = CarPhysics.CalculateTopSpeed (Power, ApplyCustomizations.GearRatio, Gear, G_Multiplier);
 
 		if (PlayerController.DisplayUnits == CarPhysics.Unit.MilesPerHour) {
@@ -91,7 +90,7 @@ public class CarStats : MonoBehaviour {
 			TopSpeed.text = Mathf.Round (speed * 1.6093f) + " kph";
 		}
 
-		grip = (CP.MaxGrip + ApplyCustomizations.Grip);
+		grip = CP.MaxGrip + ApplyCustomizations.Grip;
 		Handling.text = grip.ToString ("0.00") + " g";
 
 		//use 30mph for our calculations on this one to determine how much difference power can give on low end pickup

@@ -21,18 +21,18 @@ public class CopRubberBander : MonoBehaviour {
 
         if(chaseAI.CopLevel == 0)
         {
-		lvlScale = (float)chaseAI.Aggressiveness/18f;
+		lvlScale = chaseAI.Aggressiveness/18f;
 		tForce = Mathf.Lerp(Mathf.Min(chaseAI.Target.MaxTorque-2,Force),tForce,lvlScale);
         }
         else
         {
-		lvlScale = ((float)chaseAI.Aggressiveness+3)/21f;
+		lvlScale = (chaseAI.Aggressiveness+3)/21f;
 		tForce = Mathf.Lerp(Force,tForce,lvlScale);
         }
 
 		// The distance bonus caps at 150 units. With lvlScale 0.5 at level 0, it adds up to 3.
-		float tForce3 = Mathf.Lerp(0,lvlScale * (chaseAI.CopLevel + 2) * 3, (float)chaseAI.distanceToTarget/150f );
+		float tForce3 = Mathf.Lerp(0,lvlScale * (chaseAI.CopLevel + 2) * 3, chaseAI.distanceToTarget/150f );
 		
-		CP.MaxTorque = ( tForce + tForce3);
+		CP.MaxTorque = tForce + tForce3;
 	}
 }

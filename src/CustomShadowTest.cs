@@ -76,11 +76,9 @@ public class CustomShadowTest : MonoBehaviour {
         if (Physics.Raycast(t.position, t.forward, out hit, 100, CarPhysics.Player.groundLayers.value))
         {
             meshRenderer.enabled = true;
-            Plane p;
-            p = new Plane();
+            Plane p = new Plane();
             p.SetNormalAndPosition(hit.normal, hit.point);
-            Ray r;
-            r = new Ray();
+            Ray r = new Ray();
             r.direction = t.forward;
             // Each corner of the orthographic view is cast along the view onto the ground plane.
             // The texture is square, so orthoSize is half the width as well as half the height.
@@ -103,7 +101,7 @@ public class CustomShadowTest : MonoBehaviour {
             meshRenderer.enabled = false;
         }
         // The vertex order matches the UVs, so corner (up, right) gets uv (1,1).
-        mesh.vertices = new[] { v[0], v[1], v[2], v[3]};
+        mesh.vertices = v;
         mesh.uv = new[] { new Vector2(1, 1), new Vector2(1, 0), new Vector2(0, 1), new Vector2(0, 0)};
         mesh.triangles = new[] {0, 1, 2, 2, 1, 3};
 	}

@@ -115,7 +115,7 @@ public class MusicPlayer : MonoBehaviour {
             // The fade lasts 2 seconds. After 1 s the volume is half of fadeVolume, and at 2 s the
             // object is destroyed.
             float lerpValue = 1 - ((Time.realtimeSinceStartup - startTime) / 2f);
-            audioSource.volume = fadeVolume * (lerpValue);
+            audioSource.volume = fadeVolume * lerpValue;
 
             if (lerpValue <= 0)
             {
