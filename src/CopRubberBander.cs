@@ -31,8 +31,8 @@ public class CopRubberBander : MonoBehaviour {
         }
 
 		// The distance bonus caps at 150 units. With lvlScale 0.5 at level 0, it adds up to 3.
-		float tForce3 = Mathf.Lerp(0,lvlScale * (chaseAI.CopLevel + 2) * 3, chaseAI.distanceToTarget/150f );
+		float distanceForce = Mathf.Lerp(0,lvlScale * (chaseAI.CopLevel + 2) * 3, chaseAI.distanceToTarget/150f );
 		
-		CP.MaxTorque = tForce + tForce3;
+		CP.MaxTorque = tForce + distanceForce;
 	}
 }

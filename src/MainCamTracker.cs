@@ -15,11 +15,11 @@ public class MainCamTracker : MonoBehaviour {
 		// The listener sits on its own object, which copies whichever camera CameraManager reports
 		// as current.
 		m_transform = new GameObject().transform;
-		AudioListener a = m_transform.gameObject.AddComponent<AudioListener>();
-		a.velocityUpdateMode = AudioVelocityUpdateMode.Dynamic;
-		TunnelEcho t = m_transform.gameObject.AddComponent<TunnelEcho>();
-		t.LayersToMask = echoMask;
-		t.mixer = audioMixer;
+		AudioListener listener = m_transform.gameObject.AddComponent<AudioListener>();
+		listener.velocityUpdateMode = AudioVelocityUpdateMode.Dynamic;
+		TunnelEcho echo = m_transform.gameObject.AddComponent<TunnelEcho>();
+		echo.LayersToMask = echoMask;
+		echo.mixer = audioMixer;
 	}
 
 	void LateUpdate () {
@@ -44,7 +44,7 @@ public class MainCamTracker : MonoBehaviour {
 		if(!t) {return;}
 		// A jump faster than 300 units per second (squared speed above 90000) counts as a cut, and
 		// gameplay pitch is zeroed.
-		if((t.position - lastPosition).sqrMagnitude / Mathf.Pow(Time.deltaTime,2) > 30*3*1000)
+		if((t.position - lastPosition).sqrMagnitude / Mathf.Pow(Time.deltaTime,2) > 300*300)
 		{
 			audioMixer.SetFloat("Gameplay Pitch",0);
 		}

@@ -95,33 +95,33 @@ public class PivotCam : MonoBehaviour {
 	void MoveCamera()
 	{
 		if(!Enabled) {return;}
+		Vector3 pivotAngles = pivot.eulerAngles;
 		Vector3 prevPivotAngles = pivot.eulerAngles;
-		Vector3 prevPivotPosition = pivot.eulerAngles;
 		Vector3 prevCamPos = cam.position;
-		prevPivotAngles.y += -turnY;
-		prevPivotAngles.x += turnX;
+		pivotAngles.y += -turnY;
+		pivotAngles.x += turnX;
 		// Pitch is kept between 5 and 65 degrees. eulerAngles reports upward tilt as 180 or more,
 		// so those values snap to 5.
-		if(prevPivotAngles.x < 5 || prevPivotAngles.x >= 180)
+		if(pivotAngles.x < 5 || pivotAngles.x >= 180)
 		{
-			prevPivotAngles.x = 5;
+			pivotAngles.x = 5;
 		}
-		if(prevPivotAngles.x > 65)
+		if(pivotAngles.x > 65)
 		{
-			prevPivotAngles.x = 65;
+			pivotAngles.x = 65;
 		}
-		pivot.eulerAngles = prevPivotAngles;
+		pivot.eulerAngles = pivotAngles;
 		Vector3 dir = cam.position - prevCamPos;
 		// If the swept path hits geometry within a 0.75 margin, the earlier angles are restored.
 		if(Physics.Raycast(prevCamPos,dir,dir.magnitude+0.75f,collisionLayers.value,QueryTriggerInteraction.Ignore))
 		{
-			pivot.eulerAngles = prevPivotPosition;
+			pivot.eulerAngles = prevPivotAngles;
 		}
 		prevCamPos = cam.position;
-		Vector3 tmp2 = pivot.transform.eulerAngles;
+		Vector3 angles = pivot.transform.eulerAngles;
 		// Roll is cleared so the view never tilts sideways.
-		tmp2.z = 0;
-		pivot.transform.eulerAngles = tmp2;
+		angles.z = 0;
+		pivot.transform.eulerAngles = angles;
 		float distance = -cam.localPosition.z;
 		// Positive zoom input shortens the distance and pulls the camera in.
 		distance -= move;

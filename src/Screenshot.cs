@@ -28,8 +28,8 @@ public class Screenshot : MonoBehaviour {
         // Capture waits until a frame has rendered without the UI.
         yield return new WaitForEndOfFrame();
         // setting file name
-        string Time = DateTime.Now.ToString ("yyyy-MM-dd_HH-mm-ss");
-        string fileName = "Screenshot_" + Time + ".png";
+        string timestamp = DateTime.Now.ToString ("yyyy-MM-dd_HH-mm-ss");
+        string fileName = "Screenshot_" + timestamp + ".png";
         // take picture
             Application.CaptureScreenshot (fileName);
             Debug.Log ("Screenshot saved as " + fileName);
