@@ -4,7 +4,6 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8-18 and the rules they rest on.
 public class ChaseAndCameraTests : SceneTest
 {
 	// Asleep until activated.

@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1-7 and the rules they rest on.
 public class GarageTests : SceneTest
 {
 	readonly Material paint = new Material (Shader.Find ("Paint")), stockRims = new Material (Shader.Find ("Rims"));

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 19-35 and the rules they rest on.
 public class ViewAndEffectsTests : SceneTest
 {
 	static Vector3 V (float x, float y, float z) { return new Vector3 (x, y, z); }
